@@ -97,6 +97,16 @@ namespace meldalor.privavan.Barcode.Tests
             Assert.Throws<InvalidNumberException>(() => fromParts("400", "6381", "333").EAN13Code);
         }
 
+        [Fact]
+        public void PartChangedAfterCodeWasReadGivesNewCheckDigit()
+        {
+            BarcodeEAN13 oBarcode = new BarcodeEAN13 { EAN13Code = "8712345678906" };
+            oBarcode.ItemReference = "67891";
+            Assert.Equal("8712345678913", oBarcode.EAN13Code);
+            oBarcode.ItemReference = "123";
+            Assert.Throws<InvalidNumberException>(() => oBarcode.EAN13Code);
+        }
+
         [Theory]
         [InlineData('0', "LLLLLL"), InlineData('1', "LLGLGG"), InlineData('2', "LLGGLG"), InlineData('3', "LLGGGL"), InlineData('4', "LGLLGG")]
         [InlineData('5', "LGGLLG"), InlineData('6', "LGGGLL"), InlineData('7', "LGLGLG"), InlineData('8', "LGLGGL"), InlineData('9', "LGGLGL")]

@@ -130,6 +130,7 @@ namespace meldalor.privavan.Barcode.EAN13
                     // characters, so leading zeros such as "05" are kept.
                     Int32.Parse(value);
                     aGS1Prefix = value.ToCharArray();
+                    cChecksum = '\0';
                 }
                 catch (Exception e)
                 {
@@ -164,6 +165,7 @@ namespace meldalor.privavan.Barcode.EAN13
                     // overflow cannot happen for lengths that pass the check above.
                     Int32.Parse(value);
                     aCompanyCode = value.ToCharArray();
+                    cChecksum = '\0';
                 }
                 catch (Exception e)
                 {
@@ -198,6 +200,7 @@ namespace meldalor.privavan.Barcode.EAN13
                     // survive.
                     Int32.Parse(value);
                     aItemReference = value.ToCharArray();
+                    cChecksum = '\0';
                 }
                 catch (Exception e)
                 {
@@ -216,16 +219,16 @@ namespace meldalor.privavan.Barcode.EAN13
                 if (aGS1Prefix == null || aCompanyCode == null || aItemReference == null )
                     throw new InvalidNumberException("Invalid EAN-13: Prefix, company code or item reference not initialized.");
 
-                // A checksum of '\0' (set in the constructor) or a space means it has not been
-                // worked out yet. Any other value is reused as it is. This includes a 13th digit
-                // that came from the EAN13Code setter, and a value left over from earlier part
-                // values.
+                // A checksum of '\0' (set in the constructor and whenever a part changes) or a
+                // space means it has not been worked out yet. Any other value is reused as it is:
+                // the 13th digit that came from the EAN13Code setter, or the one worked out for the
+                // current parts.
                 if (cChecksum.Equals(' ') || cChecksum.Equals('\0'))
                     calculateChecksum();
 
-                // The result is 13 characters only when prefix, company code and item reference
-                // together hold 12 digits. calculateChecksum enforces that only when it actually
-                // runs.
+                // The result is 13 characters because prefix, company code and item reference
+                // together hold 12 digits: the EAN13Code setter splits 12 digits, and
+                // calculateChecksum, which runs again after any part changes, enforces it.
                 return new String(aGS1Prefix) + new String(aCompanyCode) + new String(aItemReference) + cChecksum.ToString();
             }
             set
