@@ -3,7 +3,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Globalization;
-using meldalor.privavan.Barcode.EAN13;
 #endregion
 
 namespace meldalor.privavan.Barcode.Example

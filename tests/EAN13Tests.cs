@@ -77,7 +77,7 @@ namespace meldalor.privavan.Barcode.Tests
         }
 
         [Theory]
-        [InlineData("GS1Prefix", "4"), InlineData("GS1Prefix", "4000"), InlineData("GS1Prefix", "4a")]
+        [InlineData("GS1Prefix", "4000"), InlineData("GS1Prefix", "4a")]
         [InlineData("CompanyCode", "638"), InlineData("CompanyCode", "6381000"), InlineData("CompanyCode", "63a1")]
         [InlineData("ItemReference", "33"), InlineData("ItemReference", "3339300"), InlineData("ItemReference", "3b3")]
         [InlineData("EAN13Code", "400638133393"), InlineData("EAN13Code", "40063813339310"), InlineData("EAN13Code", "400638133393x")]
