@@ -2,6 +2,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.Text;
 using meldalor.privavan.Barcode.Exceptions;
 #endregion
@@ -126,9 +127,9 @@ namespace meldalor.privavan.Barcode.EAN13
                 // try to parse
                 try
                 {
-                    // The parse only checks that the value is numeric. The value is stored as
-                    // characters, so leading zeros such as "05" are kept.
-                    Int32.Parse(value);
+                    // The parse only checks that the value is digits alone, with no sign or spaces. The
+                    // value is stored as characters, so leading zeros such as "05" are kept.
+                    Int32.Parse(value, NumberStyles.None);
                     aGS1Prefix = value.ToCharArray();
                     cChecksum = '\0';
                 }
@@ -163,7 +164,7 @@ namespace meldalor.privavan.Barcode.EAN13
                 {
                     // Same numeric check as for the prefix. Six digits always fit in Int32, so
                     // overflow cannot happen for lengths that pass the check above.
-                    Int32.Parse(value);
+                    Int32.Parse(value, NumberStyles.None);
                     aCompanyCode = value.ToCharArray();
                     cChecksum = '\0';
                 }
@@ -198,7 +199,7 @@ namespace meldalor.privavan.Barcode.EAN13
                 {
                     // Same numeric check. Only the character form is kept, so leading zeros
                     // survive.
-                    Int32.Parse(value);
+                    Int32.Parse(value, NumberStyles.None);
                     aItemReference = value.ToCharArray();
                     cChecksum = '\0';
                 }
@@ -242,7 +243,7 @@ namespace meldalor.privavan.Barcode.EAN13
                     // Int64 is used because a 13-digit number is larger than the Int32 maximum of
                     // 2147483647. The parsed value is thrown away. The parse only serves as the
                     // numeric check.
-                    Int64.Parse(value);
+                    Int64.Parse(value, NumberStyles.None);
                     // Incoming codes are always split as 2 prefix digits, 5 company digits and 5
                     // item digits, whatever split was used to build the code. The split still adds
                     // up to 12, so the checksum and encoding work the same.
@@ -673,7 +674,8 @@ namespace meldalor.privavan.Barcode.EAN13
             SolidBrush oBlackBrush = new SolidBrush(Color.Black);
 
             // Fill background
-            oGraphics.FillRectangle(new SolidBrush(Color.White), 0, 0, fNewWidth, fNewHeight);
+            SolidBrush oWhiteBrush = new SolidBrush(Color.White);
+            oGraphics.FillRectangle(oWhiteBrush, 0, 0, fNewWidth, fNewHeight);
 
             // create string containing binary codes
             string sCode = createBinaryPattern();
@@ -731,6 +733,9 @@ namespace meldalor.privavan.Barcode.EAN13
             // Clean up objects
             oGraphics.Restore(oGraphicState);
             oGraphics.Dispose();
+            oFont.Dispose();
+            oBlackBrush.Dispose();
+            oWhiteBrush.Dispose();
 
             // Return image
             return oBitmap;
