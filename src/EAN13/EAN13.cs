@@ -102,7 +102,7 @@ namespace meldalor.privavan.Barcode.EAN13
             aItemReference = null;
             // '\0' is the "not calculated" marker that the EAN13Code getter tests before working
             // out the checksum.
-            cChecksum = (char)0;
+            cChecksum = '\0';
         }
 
         /// <summary>
@@ -310,7 +310,7 @@ namespace meldalor.privavan.Barcode.EAN13
         private string convertToPattern(string cNumber, string[] pattern)
         {
             // get proper index
-            int iIndex = int.Parse(cNumber.ToString());
+            int iIndex = int.Parse(cNumber);
             // return pattern
             return pattern[iIndex];
         }
