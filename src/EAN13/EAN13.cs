@@ -84,7 +84,7 @@ namespace meldalor.privavan.Barcode.EAN13
         /// <summary>
         /// Encoding pattern for right numbers
         /// </summary>
-        private string[] aRcode = { "1110010", "1100110", "1101100", "1000010", "1011100", "1001110", "1010000", "1000100", "1001000", "1110100" }; 
+        private string[] aRCode = { "1110010", "1100110", "1101100", "1000010", "1011100", "1001110", "1010000", "1000100", "1001000", "1110100" }; 
         #endregion
         #endregion
 
@@ -304,13 +304,13 @@ namespace meldalor.privavan.Barcode.EAN13
         /// <summary>
         /// Convert numbers to pattern: L-Code and G-Code
         /// </summary>
-        /// <param name="cNumber">number</param>
+        /// <param name="sNumber">number</param>
         /// <param name="pattern">pattern array</param>
         /// <returns>Pattern</returns>
-        private string convertToPattern(string cNumber, string[] pattern)
+        private string convertToPattern(string sNumber, string[] pattern)
         {
             // get proper index
-            int iIndex = int.Parse(cNumber);
+            int iIndex = int.Parse(sNumber);
             // return pattern
             return pattern[iIndex];
         }
@@ -599,14 +599,14 @@ namespace meldalor.privavan.Barcode.EAN13
             StringBuilder oStringBuilder = new StringBuilder();
 
             // build pattern
-            oStringBuilder.Append(convertToPattern(numbers.Substring(0, 1), aRcode));
+            oStringBuilder.Append(convertToPattern(numbers.Substring(0, 1), aRCode));
             // All six right-hand digits, including the check digit, use the R table regardless of
             // the first digit. Each R code is the L code with every module inverted.
-            oStringBuilder.Append(convertToPattern(numbers.Substring(1, 1), aRcode));
-            oStringBuilder.Append(convertToPattern(numbers.Substring(2, 1), aRcode));
-            oStringBuilder.Append(convertToPattern(numbers.Substring(3, 1), aRcode));
-            oStringBuilder.Append(convertToPattern(numbers.Substring(4, 1), aRcode));
-            oStringBuilder.Append(convertToPattern(numbers.Substring(5, 1), aRcode));
+            oStringBuilder.Append(convertToPattern(numbers.Substring(1, 1), aRCode));
+            oStringBuilder.Append(convertToPattern(numbers.Substring(2, 1), aRCode));
+            oStringBuilder.Append(convertToPattern(numbers.Substring(3, 1), aRCode));
+            oStringBuilder.Append(convertToPattern(numbers.Substring(4, 1), aRCode));
+            oStringBuilder.Append(convertToPattern(numbers.Substring(5, 1), aRCode));
 
             // return pattern
             return oStringBuilder.ToString();
